@@ -15,11 +15,11 @@ namespace StartupUnblocker
         // returns true if the user is an admin
         public static Boolean Check()
         {
-            // isChecked is never set, so the role check runs on every call.
             if (!isChecked)
             {
                 WindowsPrincipal wp = new WindowsPrincipal(WindowsIdentity.GetCurrent());
                 isAdmin = wp.IsInRole(WindowsBuiltInRole.Administrator);
+                isChecked = true;
             }
 
             return isAdmin;

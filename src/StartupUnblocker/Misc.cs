@@ -18,6 +18,14 @@ namespace StartupUnblocker
 			Registry.SetValue(registryBase, name, val);
 		}
 	}
+	static class LVM
+	{
+		public const uint SETEXTENDEDLISTVIEWSTYLE = 0x1036;
+	}
+	static class LVS_EX
+	{
+		public const int DOUBLEBUFFER = 0x10000;
+	}
 	class ScrollNotifyListView : ListView
 	{
 		public event EventHandler OnScroll;
