@@ -273,5 +273,179 @@ namespace TaskScheduler
 		[DispId(5)]
 		void Clear();
 	}
+	/// <summary>
+	/// From here on each interface declares only the members the program uses, so the slots do
+	/// not follow the vtables of taskschd.dll; the DispIds and Guids are the type library's.
+	/// </summary>
+	[ComImport, Guid("9C86F320-DEE3-4DD1-B972-A303F26B061E"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IRegisteredTask
+	{
+		[DispId(1)]
+		string Name { [DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+		[DispId(3)]
+		bool Enabled { [DispId(3)] get; [DispId(3)] [param: In] set; }
+		[DispId(13)]
+		ITaskDefinition Definition { [DispId(13)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+	}
+	[ComImport, Guid("86627EB4-42A7-41E4-A4D9-AC33A72F2D52"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IRegisteredTaskCollection : IEnumerable
+	{
+		/// <summary>
+		/// Count has no id in the type library either, so it gets the assigned 1610743808, as in
+		/// ITaskFolderCollection.
+		/// </summary>
+		[DispId(1610743808)]
+		int Count { [DispId(1610743808)] get; }
+
+		[DispId(-4)]
+		new IEnumerator GetEnumerator();
+	}
+	[ComImport, Guid("653758FB-7B9A-4F1E-A471-BEEB8E9B834E"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IRunningTask
+	{
+	}
+	[ComImport, Guid("416D8B73-CB41-4EA1-805C-9BE9A5AC4A74"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IRegistrationInfo
+	{
+		[DispId(1)]
+		string Description { [DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(1)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+	}
+	/// <summary>
+	/// ExecutionTimeLimit is an XML duration string such as "PT0S" (no limit); the members keep
+	/// the type library's DispIds, which are not consecutive here.
+	/// </summary>
+	[ComImport, Guid("8FD4711D-2D02-4C8C-87E3-EFF699DE127E"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface ITaskSettings
+	{
+		[DispId(7)]
+		bool StopIfGoingOnBatteries { [DispId(7)] get; [DispId(7)] [param: In] set; }
+		[DispId(8)]
+		bool DisallowStartIfOnBatteries { [DispId(8)] get; [DispId(8)] [param: In] set; }
+		[DispId(9)]
+		bool AllowHardTerminate { [DispId(9)] get; [DispId(9)] [param: In] set; }
+		[DispId(13)]
+		string ExecutionTimeLimit { [DispId(13)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(13)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		[DispId(14)]
+		bool Enabled { [DispId(14)] get; [DispId(14)] [param: In] set; }
+		[DispId(19)]
+		IIdleSettings IdleSettings { [DispId(19)] [return: MarshalAs(UnmanagedType.Interface)] get; [DispId(19)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+	}
+	[ComImport, Guid("84594461-0053-4342-A8FD-088FABF11F32"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IIdleSettings
+	{
+		[DispId(3)]
+		bool StopOnIdleEnd { [DispId(3)] get; [DispId(3)] [param: In] set; }
+	}
+	[ComImport, Guid("D98D51E5-C9B4-496A-A9C1-18980261CF0F"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IPrincipal
+	{
+		[DispId(6)]
+		_TASK_RUNLEVEL RunLevel { [DispId(6)] get; [DispId(6)] [param: In] set; }
+	}
+	[ComImport, Guid("85DF5081-1B24-4F32-878A-D9D14DF4CB77"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface ITriggerCollection
+	{
+		/// <summary>
+		/// The returned trigger is of the interface that matches Type, e.g. ILogonTrigger for
+		/// TASK_TRIGGER_LOGON, and is already part of the collection.
+		/// </summary>
+		[DispId(2)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		ITrigger Create([In] _TASK_TRIGGER_TYPE2 Type);
+	}
+	/// <summary>
+	/// The seven members that every trigger interface repeats ahead of its own, DispIds 1 to 7.
+	/// </summary>
+	[ComImport, Guid("09941815-EA89-4B5B-89E0-2A773801FAC3"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface ITrigger
+	{
+		[DispId(1)]
+		_TASK_TRIGGER_TYPE2 Type { [DispId(1)] get; }
+
+		[DispId(2)]
+		string Id { [DispId(2)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(2)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		[DispId(3)]
+		IRepetitionPattern Repetition { [DispId(3)] [return: MarshalAs(UnmanagedType.Interface)] get; [DispId(3)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+		[DispId(4)]
+		string ExecutionTimeLimit { [DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(4)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		[DispId(5)]
+		string StartBoundary { [DispId(5)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(5)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		[DispId(6)]
+		string EndBoundary { [DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(6)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		[DispId(7)]
+		bool Enabled { [DispId(7)] get; [DispId(7)] [param: In] set; }
+	}
+	/// <summary>
+	/// UserId takes a user name or SID string; the trigger then fires only at that user's logon.
+	/// </summary>
+	[ComImport, Guid("72DADE38-FAE4-4B3E-BAF4-5D009AF02B1C"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface ILogonTrigger : ITrigger
+	{
+		[DispId(21)]
+		string UserId { [DispId(21)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(21)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+	}
+	[ComImport, Guid("7FB9ACF1-26BE-400E-85B5-294B9C75DFD6"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IRepetitionPattern
+	{
+	}
+	[ComImport, Guid("02820E19-7B98-4ED2-B2E8-FDCCCEFF619B"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IActionCollection : IEnumerable
+	{
+		[DispId(1)]
+		int Count { [DispId(1)] get; }
+
+		[DispId(-4)]
+		new IEnumerator GetEnumerator();
+		/// <summary>
+		/// The returned action is of the interface that matches Type, e.g. IExecAction for
+		/// TASK_ACTION_EXEC, and is already part of the collection.
+		/// </summary>
+		[DispId(3)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		IAction Create([In] _TASK_ACTION_TYPE Type);
+	}
+	/// <summary>
+	/// Type is declared with TASK_ACTION_TYPE, while IShowMessageAction repeats it with
+	/// _TASK_ACTION_TYPE; both enums hold the same values.
+	/// </summary>
+	[ComImport, Guid("BAE54997-48B1-4CBE-9965-D6BE263EBEA4"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IAction
+	{
+		[DispId(1)]
+		string Id { [DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(1)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		[DispId(2)]
+		TASK_ACTION_TYPE Type { [DispId(2)] get; }
+	}
+	[ComImport, Guid("4C3D624D-FD6B-49A3-B9B7-09CB3CD3F047"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+	public interface IExecAction : IAction
+	{
+		[DispId(10)]
+		string Path { [DispId(10)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(10)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		[DispId(11)]
+		string Arguments { [DispId(11)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(11)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+	}
+	public enum _TASK_TRIGGER_TYPE2
+	{
+		TASK_TRIGGER_LOGON = 9
+	}
+	public enum _TASK_SESSION_STATE_CHANGE_TYPE
+	{
+	}
+	public enum _TASK_RUNLEVEL
+	{
+		TASK_RUNLEVEL_HIGHEST = 1
+	}
+	public enum _TASK_LOGON_TYPE
+	{
+		TASK_LOGON_INTERACTIVE_TOKEN = 3
+	}
+	public enum _TASK_ACTION_TYPE
+	{
+		TASK_ACTION_EXEC = 0
+	}
+	public enum TASK_ACTION_TYPE
+	{
+		TASK_ACTION_EXEC = 0
+	}
 	#endregion
 }
