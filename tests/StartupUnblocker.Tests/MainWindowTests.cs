@@ -12,6 +12,7 @@ namespace StartupUnblocker.Tests
         public void ListsEachSourceWithItsStateAndGroup()
         {
             SetValue(Registry.CurrentUser, RunKey, "Tool", MakeFile(Programs, "tool.exe") + " --quiet");
+            SetValue(Registry.CurrentUser, RunKey, "Setup", MakeFile(Programs, "setup.exe"));
             SetValue(Registry.CurrentUser, RunKey + @"\DisabledEntries", "Off", MakeFile(Programs, "off.exe"));
             SetValue(Registry.LocalMachine, RunKey, "Agent", MakeFile(Programs, "agent.exe"));
             string folder = MakeAllUsersStartup();
@@ -21,9 +22,12 @@ namespace StartupUnblocker.Tests
             using (Form1 form = ShowMainWindow())
             {
                 ListView lv = Field<ListView>(form, "lv");
-                Assert.Equal(new[] { ".hidden.exe", "agent.exe", "folder.exe", "off.exe", "tool.exe" },
+                Assert.Equal(new[] { ".hidden.exe", "agent.exe", "folder.exe", "off.exe", "setup.exe", "tool.exe" },
                     lv.Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(t => t));
                 AssertRow(form, "tool.exe", "Normal", 0);
+                Assert.Contains("--quiet", Row(form, "tool.exe").ToolTipText);
+                AssertRow(form, "setup.exe", "Blocked", 0);
+                Assert.True(Row(form, "setup.exe").Font.Bold);
                 AssertRow(form, "off.exe", "Don't start", 0);
                 AssertRow(form, "agent.exe", "Normal", 2);
                 AssertRow(form, "folder.exe", "Normal", 3);
