@@ -227,7 +227,7 @@ namespace StartupUnblocker
 
                         // Extensions are tried only when the last component has no dot, e.g.
                         // "C:\\a b\\tool" tries tool.com then tool.exe.
-                        if ((br = File.Exists(file)) == false && file.IndexOf('.') < ext)
+                        if ((br = File.Exists(file)) == false && file.LastIndexOf('.') < ext)
                         {
 
                             // Try .com
