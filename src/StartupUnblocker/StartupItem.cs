@@ -222,7 +222,7 @@ namespace StartupUnblocker
         {
             try
             {
-                parent.CreateSubKey(value);
+                parent.CreateSubKey(value).Close();
             }
             catch (System.Exception)
             {
@@ -242,6 +242,7 @@ namespace StartupUnblocker
                 rk = root.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run\DisabledEntries", true);
             }
             rk.SetValue(name, command);
+            rk.Close();
         }
         protected static void DeleteRegistry(bool user, string name, bool disabled)
         {
@@ -263,6 +264,7 @@ namespace StartupUnblocker
             {
 
             }
+            if (rk != null) rk.Close();
         }
 
         public static void ShowError(string error, string info)
