@@ -285,7 +285,7 @@ namespace StartupUnblocker
                         {
                             lastAction          = a;
                         }
-                        if (lastAction.Type == TaskScheduler.TASK_ACTION_TYPE.TASK_ACTION_EXEC) 
+                        if (lastAction.Type == TaskScheduler._TASK_ACTION_TYPE.TASK_ACTION_EXEC) 
                         {
                             TaskScheduler.IExecAction action     = (TaskScheduler.IExecAction)lastAction;
                             argvFull            = action.Arguments;

@@ -404,17 +404,13 @@ namespace TaskScheduler
 		[return: MarshalAs(UnmanagedType.Interface)]
 		IAction Create([In] _TASK_ACTION_TYPE Type);
 	}
-	/// <summary>
-	/// Type is declared with TASK_ACTION_TYPE, while IShowMessageAction repeats it with
-	/// _TASK_ACTION_TYPE; both enums hold the same values.
-	/// </summary>
 	[ComImport, Guid("BAE54997-48B1-4CBE-9965-D6BE263EBEA4"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IAction
 	{
 		[DispId(1)]
 		string Id { [DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(1)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
 		[DispId(2)]
-		TASK_ACTION_TYPE Type { [DispId(2)] get; }
+		_TASK_ACTION_TYPE Type { [DispId(2)] get; }
 	}
 	[ComImport, Guid("4C3D624D-FD6B-49A3-B9B7-09CB3CD3F047"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible), InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IExecAction : IAction
@@ -440,10 +436,6 @@ namespace TaskScheduler
 		TASK_LOGON_INTERACTIVE_TOKEN = 3
 	}
 	public enum _TASK_ACTION_TYPE
-	{
-		TASK_ACTION_EXEC = 0
-	}
-	public enum TASK_ACTION_TYPE
 	{
 		TASK_ACTION_EXEC = 0
 	}

@@ -254,7 +254,7 @@ namespace TaskScheduler
 	internal class ExecAction : IExecAction
 	{
 		public string Id { get; set; }
-		public TASK_ACTION_TYPE Type { get { return TASK_ACTION_TYPE.TASK_ACTION_EXEC; } }
+		public _TASK_ACTION_TYPE Type { get { return _TASK_ACTION_TYPE.TASK_ACTION_EXEC; } }
 		public string Path { get; set; }
 		public string Arguments { get; set; }
 	}
