@@ -251,7 +251,7 @@ namespace StartupUnblocker
                 return;
 
             TaskScheduler.TaskSchedulerClass ts  = new TaskScheduler.TaskSchedulerClass ();
-            TaskScheduler.ITaskService s         = (TaskScheduler.ITaskService)ts;
+            TaskScheduler.ITaskService s         = ts;
             s.Connect(null, null, null, null);
 
             TaskScheduler.ITaskFolder nf        = null;
@@ -361,7 +361,7 @@ namespace StartupUnblocker
             if (IsAdmin.Check()) 
             {
                 ts                                      = new TaskScheduler.TaskSchedulerClass();
-                s                                       = (TaskScheduler.ITaskService)ts;
+                s                                       = ts;
                 s.Connect(null, null, null, null);
 
                 try {

@@ -36,7 +36,6 @@ namespace StartupUnblocker
             try
             {
                 var identity = WindowsIdentity.GetCurrent();
-                var currentUser = identity.User;
 
                 var principal = new WindowsPrincipal(identity);
                 var adminSID = new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null);
@@ -353,7 +352,7 @@ namespace StartupUnblocker
             var logonTrigger = (ILogonTrigger)newTask.Triggers.Create(_TASK_TRIGGER_TYPE2.TASK_TRIGGER_LOGON);
             logonTrigger.UserId = userSid;
 
-            var action = (IExecAction)newTask.Actions.Create(_TASK_ACTION_TYPE.TASK_ACTION_EXEC);;
+            var action = (IExecAction)newTask.Actions.Create(_TASK_ACTION_TYPE.TASK_ACTION_EXEC);
             string path = Environment.SystemDirectory;
             if (path.Length > 2 && path[path.Length-1] != '\\')
                 path = path + "\\";
