@@ -68,16 +68,16 @@ namespace StartupUnblocker
                     workingDir += "\\";
                 }
 
-                String logFile = workingDir + file;
-                if (File.Exists(logFile)) return logFile;
+                String candidate = workingDir + file;
+                if (File.Exists(candidate)) return candidate;
 
                 if (addExtension)
                 {
-                    logFile = workingDir + file + ".com";
-                    if (File.Exists(logFile)) return logFile;
+                    candidate = workingDir + file + ".com";
+                    if (File.Exists(candidate)) return candidate;
 
-                    logFile = workingDir + file + ".exe";
-                    if (File.Exists(logFile)) return logFile;
+                    candidate = workingDir + file + ".exe";
+                    if (File.Exists(candidate)) return candidate;
                 }
             }
 
@@ -101,29 +101,29 @@ namespace StartupUnblocker
             // Empty entries are kept; they become "" and test the name against the current
             // directory.
             String[] paths = systemVar.Split(';');
-            foreach (String path1 in paths)
+            foreach (String entry in paths)
             {
-                String path2 = path1.Trim();
-                if (path2.Length > 0 && path2[path2.Length - 1] != '\\')
+                String folder = entry.Trim();
+                if (folder.Length > 0 && folder[folder.Length - 1] != '\\')
                 {
-                    path2 += "\\";
+                    folder += "\\";
                 }
 
-                if (File.Exists(path2 + file))
+                if (File.Exists(folder + file))
                 {
-                    return path2 + file;
+                    return folder + file;
                 }
                 else if (addExtension)
                 {
-                    if (File.Exists(path2 + file + ".com"))
+                    if (File.Exists(folder + file + ".com"))
                     {
-                        return path2 + file + ".com";
+                        return folder + file + ".com";
                     }
                     else
                     {
-                        if (File.Exists(path2 + file + ".exe"))
+                        if (File.Exists(folder + file + ".exe"))
                         {
-                            return path2 + file + ".exe";
+                            return folder + file + ".exe";
                         }
                     }
                 }
@@ -184,15 +184,15 @@ namespace StartupUnblocker
             // and so on, until the filepath is found, with the arguments cut out
 
             int x = 0;
-            int ext = -1;
-            Boolean specification = false;
+            int lastBackslash = -1;
+            Boolean uncPath = false;
 
             for (; x < cmdLine.Length; x++)
             {
                 if (cmdLine[x] == ' ')
                 {
                     // Local files are not separated by spaces
-                    if (ext == -1)
+                    if (lastBackslash == -1)
                     {
                         String result = SearchForFile(cmdLine.Substring(0, x + 1), workingDir);
                         if (x + 1 < cmdLine.Length)
@@ -214,34 +214,34 @@ namespace StartupUnblocker
                         }
                     }
 
-                    // specification is set for paths like "\\x" that start with a backslash, and
+                    // uncPath is set for paths like "\\x" that start with a backslash, and
                     // then the candidate is only tried once a later backslash has been seen.
-                    if (!specification || ext > 1)
+                    if (!uncPath || lastBackslash > 1)
                     {
                         String file = cmdLine.Substring(0, x);
 
                         // Search the local directory first
-                        String logFile = file;
+                        String candidate = file;
 
-                        Boolean br = false;
+                        Boolean found = false;
 
                         // Extensions are tried only when the last component has no dot, e.g.
                         // "C:\\a b\\tool" tries tool.com then tool.exe.
-                        if ((br = File.Exists(file)) == false && file.LastIndexOf('.') < ext)
+                        if ((found = File.Exists(file)) == false && file.LastIndexOf('.') < lastBackslash)
                         {
 
                             // Try .com
-                            logFile = file + ".com";
-                            if ((br = File.Exists(logFile)) == false)
+                            candidate = file + ".com";
+                            if ((found = File.Exists(candidate)) == false)
                             {
 
                                 // Try .exe
-                                logFile = file + ".exe";
-                                br = File.Exists(logFile);
+                                candidate = file + ".exe";
+                                found = File.Exists(candidate);
                             }
                         }
 
-                        if (br)
+                        if (found)
                         {
                             if (x + 1 < cmdLine.Length)
                             {
@@ -252,7 +252,7 @@ namespace StartupUnblocker
                                 arguments = "";
                             }
 
-                            return logFile.Trim();
+                            return candidate.Trim();
                         }
                     }
                 }
@@ -260,8 +260,8 @@ namespace StartupUnblocker
                 {
                     // Marks a path beginning with a backslash at index 0 followed by one at index
                     // 1, such as a UNC path.
-                    if (x == 1 && ext == 0) specification = true;
-                    ext = x;
+                    if (x == 1 && lastBackslash == 0) uncPath = true;
+                    lastBackslash = x;
                 }
             }
 
@@ -272,7 +272,7 @@ namespace StartupUnblocker
             arguments = "";
             // Without any backslash the whole line is searched as a name; otherwise it is returned
             // as is with no arguments.
-            if (ext == -1)
+            if (lastBackslash == -1)
             {
                 String result = SearchForFile(cmdLine, workingDir);
                 if (result != null) return result;
