@@ -132,24 +132,24 @@ namespace StartupUnblocker
             lvi.ToolTipText     = nfo.ToolTip;
 
             /* create the vendor column item */
-            ListViewItem.ListViewSubItem siv    = new ListViewItem.ListViewSubItem();
-            lvi.SubItems.Add(siv);
+            ListViewItem.ListViewSubItem vendor = new ListViewItem.ListViewSubItem();
+            lvi.SubItems.Add(vendor);
 
             // The vendor comes from the file's own version info, or for a shortcut from its
             // target's; otherwise the column stays empty.
             if (nfo.isExecutable && nfo.versionInfo != null && nfo.versionInfo.CompanyName != null)
             {
-                siv.Text   = nfo.versionInfo.CompanyName;
+                vendor.Text = nfo.versionInfo.CompanyName;
             }
             else if (nfo.isLink && nfo.link != null && nfo.link.isExecutable && nfo.link.versionInfo != null && nfo.link.versionInfo.CompanyName != null)
             {
-                siv.Text   = nfo.link.versionInfo.CompanyName;
+                vendor.Text = nfo.link.versionInfo.CompanyName;
             }
 
             /* create the enabled column item */
-            ListViewItem.ListViewSubItem siv2   = new ListViewItem.ListViewSubItem();
-            siv2.Text                           = "Normal"; /* set to Normal by default */
-            lvi.SubItems.Add(siv2);
+            ListViewItem.ListViewSubItem state  = new ListViewItem.ListViewSubItem();
+            state.Text                          = "Normal"; /* set to Normal by default */
+            lvi.SubItems.Add(state);
 
             return lvi;
         }
@@ -379,33 +379,32 @@ namespace StartupUnblocker
                 return;
 
             /* walk and add all files - hidden ones are blocked, else add normal */
-            string[] f                                  = Directory.GetFiles(startupFolder);
+            string[] files                              = Directory.GetFiles(startupFolder);
 
             if (startupFolder != null) 
             {
-                foreach (string f1 in f) 
+                foreach (string file in files) 
                 {
-                    string s1                           = f1;
-                    if (!String.IsNullOrEmpty(s1)) 
+                    if (!String.IsNullOrEmpty(file)) 
                     {
-                        string cmp                      = s1.ToLower().Trim();
+                        string cmp                      = file.ToLower().Trim();
                         // 12 is the length of "\desktop.ini", so this matches names ending with
                         // it; the hidden desktop.ini the shell keeps in the folder is skipped
                         // rather than listed.
                         if (cmp.LastIndexOf(@"\desktop.ini") == (cmp.Length - 12))
                         {
                             try {
-                                FileInfo fi             = new FileInfo(s1);
+                                FileInfo fi             = new FileInfo(file);
                                 if ((fi.Attributes & FileAttributes.Hidden) == FileAttributes.Hidden)
                                     continue;
                             } catch (Exception) { }
                         }
 
-                        FileNfo nfo                     = FileType.GetFileInfo(s1);
+                        FileNfo nfo                     = FileType.GetFileInfo(file);
                         if (nfo != null) 
                         {
                             ListViewItem lvi            = LoadItem(nfo);
-                            FileInfo fi                 = new FileInfo(s1);
+                            FileInfo fi                 = new FileInfo(file);
 
                             // Hidden files in a startup folder are treated as switched off: with a
                             // matching task they run elevated, otherwise they do not start.
