@@ -268,13 +268,13 @@ namespace StartupUnblocker
 
         public static void ShowError(string error, string info)
         {
-            TaskDialog frm = new TaskDialog();
-            frm.MainIcon = TaskDialogIcon.Stop;
-            frm.ExpandedInformation = info;
-            frm.WindowTitle = Resources.startupUnblocker;
-            frm.MainInstruction = error;
-            frm.CommonButtons = TaskDialogCommonButtons.Ok;
-            frm.Show(Form1.curInstance);
+            TaskDialog dialog = new TaskDialog();
+            dialog.MainIcon = TaskDialogIcon.Stop;
+            dialog.ExpandedInformation = info;
+            dialog.WindowTitle = Resources.startupUnblocker;
+            dialog.MainInstruction = error;
+            dialog.CommonButtons = TaskDialogCommonButtons.Ok;
+            dialog.Show(Form1.curInstance);
         }
 
         private static string[] pathChars = new string[] { "/", @"\", ":", "?", "*", "<", ">", "|" };
@@ -296,7 +296,7 @@ namespace StartupUnblocker
             return r;
         }
 
-        protected static void DeleteTask(string name, string f)
+        protected static void DeleteTask(string name, string folderPath)
         {
             name = SanitizeTaskName(name);
             
@@ -304,7 +304,7 @@ namespace StartupUnblocker
             ITaskService service = scheduler;
             service.Connect(null, null, null, null);
 
-            var folder = EnterTaskSchedulerFolder(service, f);
+            var folder = EnterTaskSchedulerFolder(service, folderPath);
             try
             {
                 folder.DeleteTask(name, 0);
@@ -317,7 +317,7 @@ namespace StartupUnblocker
                 Marshal.ReleaseComObject(scheduler);
         }
 
-        protected static void RegisterTask(string name, string f, string command, bool enabled)
+        protected static void RegisterTask(string name, string folderPath, string command, bool enabled)
         {
             string description = name;
             name = SanitizeTaskName(name);
@@ -327,7 +327,7 @@ namespace StartupUnblocker
             service.Connect(null, null, null, null);
 
             string userSid = GetCurrentUserSid();
-            var folder = EnterTaskSchedulerFolder(service, f);
+            var folder = EnterTaskSchedulerFolder(service, folderPath);
 
             try
             {

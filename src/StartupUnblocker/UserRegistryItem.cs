@@ -107,7 +107,7 @@ namespace StartupUnblocker
 
             // Task path is per user SID, so two users' tasks for the same entry name never
             // collide.
-            String name = "\\Startup\\" + GetCurrentUserSid() + "\\Registry";
+            String taskFolder = "\\Startup\\" + GetCurrentUserSid() + "\\Registry";
 
             // User wants us to register a task
             if (val == Properties.Resources.runAsAdmin)
@@ -122,7 +122,7 @@ namespace StartupUnblocker
                 // leaves the entry starting as before.
                 try
                 {
-                    RegisterTask(regName, name, file.originalInput, true);
+                    RegisterTask(regName, taskFolder, file.originalInput, true);
                 }
                 catch (Exception er)
                 {
@@ -149,7 +149,7 @@ namespace StartupUnblocker
                 {
                     // Rolls back the task just created so the entry is not started twice, once
                     // from the registry and once from the task.
-                    DeleteTask(regName, name);
+                    DeleteTask(regName, taskFolder);
                     ShowError(Properties.Resources.unableToModifyStartupType, Properties.Resources.errorDeleteRegistryValue + "\n\n" + er.Message);
                     return;
                 }
@@ -196,7 +196,7 @@ namespace StartupUnblocker
                 {
                     if (IsAdmin.Check())
                     {
-                        DeleteTask(regName, name);
+                        DeleteTask(regName, taskFolder);
                     }
                 }
 
@@ -240,7 +240,7 @@ namespace StartupUnblocker
                 {
                     if (IsAdmin.Check())
                     {
-                        DeleteTask(regName, name);
+                        DeleteTask(regName, taskFolder);
                     }
                 }
 
